@@ -79,6 +79,7 @@ public static class Level
         coin.tag = "Coin";
         Engine.MakePrefab(coin);
         var pot = Solid("HealthPot", 0, 0, 0.5f, 0.5f, true);
+        pot.tag = "Potion";
         pot.AddComponent<HealthPot>().potionParticle = Fx("PotionFX").GetComponent<ParticleSystem>();
         Engine.MakePrefab(pot);
 
@@ -99,44 +100,44 @@ public static class Level
         UnityEngine.Object.Instantiate(pot, new Vector3(6, 0.5f), Quaternion.identity);
         Solid("Checkpoint", 8, 1, 1, 2, true).AddComponent<Checkpoint>();
         Solid("Water", 12, 0.5f, 2, 1, true).tag = "Water";
-        Solid("Spikes", 22, 0.25f, 1, 0.5f).tag = "spikes";
-        Solid("DeathSpike", 24, 0.25f, 1, 0.5f).tag = "DeathSpike";
+        Solid("Spikes", 40, 0.25f, 1, 0.5f).tag = "spikes";
+        Solid("DeathSpike", 41.5f, 0.25f, 1, 0.5f).tag = "DeathSpike";
 
-        var melee = EnemyBody("Enemy", 30, 1, 2, coin);
+        var melee = EnemyBody("Enemy", 20, 1, 2, coin);
         melee.AddComponent<EnemyController>();
-        Solid("HitBox", 29.2f, 1, 0.8f, 1.5f, true, melee.transform).AddComponent<HitBoxCollision>().gameObject.layer = Enemy;
+        Solid("HitBox", 19.2f, 1, 0.8f, 1.5f, true, melee.transform).AddComponent<HitBoxCollision>().gameObject.layer = Enemy;
 
-        var archer = EnemyBody("Archer", 36, 1, 2, coin);
+        var archer = EnemyBody("Archer", 30, 1, 2, coin);
         archer.GetComponent<EnemyHealth>().archer = true;
-        Make("Bow", 36, 1, archer.transform, typeof(Animator), typeof(SpriteRenderer));
-        Make("Arm", 36, 1, archer.transform, typeof(Animator), typeof(SpriteRenderer));
-        Solid("Range", 36, 2, 16, 6, true, archer.transform).AddComponent<FindPlayerPos>().gameObject.layer = Enemy;
+        Make("Bow", 30, 1, archer.transform, typeof(Animator), typeof(SpriteRenderer));
+        Make("Arm", 30, 1, archer.transform, typeof(Animator), typeof(SpriteRenderer));
+        Solid("Range", 30, 2, 16, 6, true, archer.transform).AddComponent<FindPlayerPos>().gameObject.layer = Enemy;
         var shooter = archer.AddComponent<EnemyArcher>();
         shooter.bullet = Bullet("Bullet", typeof(BulletBehaviour));
         shooter.bullet.GetComponent<BulletBehaviour>().arrowHitFX = Fx("ArrowHitFX");
         shooter.dumbBullet = Bullet("DumbBullet", typeof(DumbBulletBehaviour));
 
-        var moving = Solid("MovingPlatform", 44, 2, 3, 0.5f);
+        var moving = Solid("MovingPlatform", 48, 2, 3, 0.5f);
         moving.layer = Environment;
         moving.AddComponent<MovingPlatformBehaviour>().startDirection = MovingPlatformBehaviour.Direction.Right;
         moving.GetComponent<MovingPlatformBehaviour>().moveDistance = 4;
-        var breaking = Solid("BreakingPlatform", 52, 2, 3, 0.5f);
+        var breaking = Solid("BreakingPlatform", 56, 2, 3, 0.5f);
         breaking.layer = Environment;
         breaking.AddComponent<CameraShake>();
         var crumbling = breaking.AddComponent<BreakingPlatformBehaviour>();
         crumbling.crumble = breaking.AddComponent<AudioSource>();
         crumbling.drop = breaking.AddComponent<AudioSource>();
-        Make("Sprite", 52, 2, breaking.transform, typeof(SpriteRenderer));
-        Make("Dust", 52, 2, breaking.transform, typeof(ParticleSystem));
+        Make("Sprite", 56, 2, breaking.transform, typeof(SpriteRenderer));
+        Make("Dust", 56, 2, breaking.transform, typeof(ParticleSystem));
 
-        Solid("CameraLock", 58, 2, 4, 4, true).AddComponent<CameraLock>();
-        Solid("FirstTrigger", 62, 2, 1, 4, true).AddComponent<FirstTrigger>().adjustY = 2;
-        Make("Torch", 64, 2, null, typeof(SpriteRenderer), typeof(FadingTorch));
-        var proceed = Solid("Proceed", 70, 1, 2, 2, true).AddComponent<LoadLevel2>();
+        Solid("CameraLock", 62, 2, 4, 4, true).AddComponent<CameraLock>();
+        Solid("FirstTrigger", 66, 2, 1, 4, true).AddComponent<FirstTrigger>().adjustY = 2;
+        Make("Torch", 68, 2, null, typeof(SpriteRenderer), typeof(FadingTorch));
+        var proceed = Solid("Proceed", 74, 1, 2, 2, true).AddComponent<LoadLevel2>();
         foreach (var button in new[] { "Story2Button", "Story3Button" })
-            Make(button, 70, 3, null, typeof(RectTransform), typeof(ButtonExpander)).tag = "ShowOnProceed";
+            Make(button, 74, 3, null, typeof(RectTransform), typeof(ButtonExpander)).tag = "ShowOnProceed";
         proceed.firstSelectedGameObject = GameObject.Find("Story2Button");
-        Solid("BossLevelZone", 80, 1, 2, 2, true).AddComponent<LoadBossLevel>();
+        Solid("BossLevelZone", 84, 1, 2, 2, true).AddComponent<LoadBossLevel>();
     }
 
     static void BossLevel(GameObject coin, GameObject pot)
