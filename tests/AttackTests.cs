@@ -108,7 +108,8 @@ public class AttackTests
     public void BatThrowSpawnsABatThatFliesAndHurtsAnEnemy()
     {
         Start();
-        Put("Sam", 16);
+        Put("Sam", 23);
+        Sam.transform.localScale = new Vector3(-1, 1, 1);
         Input.PressKey(KeyCode.P);
         Frames(1);
         Input.PressButton("ThrowAttack");
@@ -118,8 +119,8 @@ public class AttackTests
         Assert.True(Player.disableControls);
         Sam.SendMessage("ThrowAtk");
         var bat = Find("Bat(Clone)");
-        Assert.Equal(17, bat.transform.position.x, 3);
-        Assert.Equal(1, bat.transform.localScale.x);
+        Assert.Equal(22, bat.transform.position.x, 3);
+        Assert.Equal(-1, bat.transform.localScale.x);
         Seconds(0.5f);
         Assert.Equal(50, Get<EnemyHealth>("Enemy").current_EHealth);
         Assert.NotNull(Find("HitFX(Clone)"));
