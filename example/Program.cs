@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 // or keys pressed once (Jump, Attack, Dodge, ThrowAttack, P, Alpha1), animation events sent to an
 // object (Sam.EnableHitBox1) and a number of frames to run (1 if none); after it one line of state.
 Level.Load(args.Length > 0 ? args[0] : "Level1");
+Engine.Step(1f / 60);
 string line;
 while ((line = Console.ReadLine()) != null)
 {
@@ -22,10 +23,15 @@ while ((line = Console.ReadLine()) != null)
         else if (word.Contains('.'))
         {
             var target = GameObject.Find(parts[0]);
-            if (target)
+            try
+            {
                 target.SendMessage(parts[1]);
-            else
-                Console.Error.WriteLine($"No object named {parts[0]}");
+            }
+            catch (Exception e)
+            {
+                // As the engine does, an error in a script is reported and the game goes on.
+                Console.Error.WriteLine(target ? $"{word}: {e.Message}" : $"No object named {parts[0]}");
+            }
         }
         else if (Enum.TryParse(word, out KeyCode key))
             Input.PressKey(key);
