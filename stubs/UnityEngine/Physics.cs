@@ -64,9 +64,12 @@ namespace UnityEngine
         internal Vector2 Min => Centre - Half;
         internal Vector2 Max => Centre + Half;
 
-        internal bool Touches(Collider2D other, float margin) =>
-            Min.x <= other.Max.x + margin && other.Min.x <= Max.x + margin &&
-            Min.y <= other.Max.y + margin && other.Min.y <= Max.y + margin;
+        internal bool Touches(Collider2D other, float margin)
+        {
+            Vector2 min = Min, max = Max, otherMin = other.Min, otherMax = other.Max;
+            return min.x <= otherMax.x + margin && otherMin.x <= max.x + margin &&
+                min.y <= otherMax.y + margin && otherMin.y <= max.y + margin;
+        }
 
         // Touching is not overlapping: the circle must reach into the box.
         internal bool Overlaps(Vector2 centre, float radius)
@@ -172,6 +175,8 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var colliders = Engine.Active<Collider2D>().Where(c => c.enabled).ToList();
+            // Found once a frame: moving bodies does not change which body a collider moves with.
+            var bodyOf = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             foreach (var body in Engine.Active<Rigidbody2D>())
             {
                 body.Move(dt);
@@ -179,7 +184,7 @@ namespace UnityEngine
                 if (own is null || !own.enabled || own.isTrigger)
                     continue;
                 foreach (var wall in colliders)
-                    if (!wall.isTrigger && wall.attachedRigidbody is null && !Ignored(own, wall))
+                    if (!wall.isTrigger && bodyOf[wall] is null && !Ignored(own, wall))
                         own.PushOut(wall, body);
             }
 
@@ -189,7 +194,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     // Colliders of one body, or of no body at all, never touch.
-                    if (!ReferenceEquals(a.attachedRigidbody, b.attachedRigidbody) && !Ignored(a, b) && a.Touches(b, 1e-3f))
+                    if (!ReferenceEquals(bodyOf[a], bodyOf[b]) && !Ignored(a, b) && a.Touches(b, 1e-3f))
                         now.Add((a, b));
                 }
             foreach (var pair in now)
