@@ -119,8 +119,9 @@ public static class Level
 
         var moving = Solid("MovingPlatform", 48, 2, 3, 0.5f);
         moving.layer = Environment;
-        moving.AddComponent<MovingPlatformBehaviour>().startDirection = MovingPlatformBehaviour.Direction.Right;
-        moving.GetComponent<MovingPlatformBehaviour>().moveDistance = 4;
+        var mover = moving.AddComponent<MovingPlatformBehaviour>();
+        mover.startDirection = MovingPlatformBehaviour.Direction.Right;
+        mover.moveDistance = 4;
         var breaking = Solid("BreakingPlatform", 56, 2, 3, 0.5f);
         breaking.layer = Environment;
         breaking.AddComponent<CameraShake>();
