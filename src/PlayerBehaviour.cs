@@ -492,6 +492,7 @@ public class PlayerBehaviour : MonoBehaviour {
 		}
 		// Turns the trigger axis into a press. onTriggerDown is true only on the first frame it
 		// reads 1.
+		onTriggerDown = false;
 		if(Input.GetAxis("Dodge")==1)
 		{
 			if(!triggerPressed)

@@ -61,6 +61,13 @@ public class MovementTests
         Input.PressButton("Dodge");
         Frames(1);
         Assert.True(StaminaBar.currentStamina < stamina);
+
+        Start();
+        Input.SetAxis("Dodge", 1);
+        Frames(1);
+        Input.SetAxis("Dodge", 0);
+        Seconds(2);
+        Assert.Equal(90, StaminaBar.currentStamina, 0);
     }
 
     [Fact]
