@@ -75,6 +75,7 @@ public class PlayerBehaviour : MonoBehaviour {
 	UIManager ui;
 	SoundPlayed soundPlayed;
 
+	int controlLock;
 	bool triggerPressed;
 	bool onTriggerDown;
 	
@@ -442,6 +443,7 @@ public class PlayerBehaviour : MonoBehaviour {
 		// This freezes the hero in the air with gravity off until FinishJA restores it.
 		disableControls = true;
 		inWater = true;
+		controlLock++;
 		rb2d.velocity = Vector2.zero;
 		rb2d.gravityScale = 0;
 	}
@@ -478,9 +480,14 @@ public class PlayerBehaviour : MonoBehaviour {
 	}
 
 	public IEnumerator DisableControls(float waitTime){
+		// A water or jump attack lock taken meanwhile changes controlLock and is left in force.
+		int lockAtStart = controlLock;
 		disableControls = true;
 		inWater = true;
 		yield return new WaitForSeconds(waitTime);
+		if (lockAtStart != controlLock) {
+			yield break;
+		}
 		disableControls = false;
 		inWater = false;
 	}
@@ -626,6 +633,7 @@ public class PlayerBehaviour : MonoBehaviour {
 			rb2d.gravityScale = 0;
 			disableControls = true;
 			inWater = true;
+			controlLock++;
 			StartCoroutine(Drown());
 		}
 	}

@@ -83,6 +83,7 @@ public class HealthTests
         Start();
         Find("Enemy").SetActive(false);
         Put("Sam", 12, 2.2f);
+        Player.DecreaseHealth(10);
         Frames(14);
         Assert.Equal(0, Body.gravityScale);
         Assert.True(Player.disableControls);
@@ -90,7 +91,9 @@ public class HealthTests
         float sinking = Body.velocity.y;
         Frames(5);
         Assert.InRange(Body.velocity.y, sinking / 2, 0);
-        Seconds(2);
+        Seconds(0.5f);
+        Assert.True(Player.disableControls);
+        Seconds(1.5f);
         Assert.Equal(1, Stats.deathCnt);
         Seconds(1.7f);
         Assert.Equal(0, Sam.transform.position.x, 3);
