@@ -80,7 +80,7 @@ public class BreakingPlatformBehaviour : MonoBehaviour
         }
 
         // if the respawn is not enable, then the fading in boolean will last until the platform is almost completely faded in
-        yield return new WaitForSeconds(225f / fadeInSpeed);
+        yield return new WaitForSeconds(1f / fadeInSpeed);
         fadingIn = false;
     }
 
@@ -108,7 +108,7 @@ public class BreakingPlatformBehaviour : MonoBehaviour
             foreach (SpriteRenderer rend in rendArr)
             {
                 Color rendColor = rend.color;
-                if (rendColor.a < 225)
+                if (rendColor.a < 1)
                 {
                     rendColor.a += Time.deltaTime * fadeInSpeed;
                     rend.color = rendColor;
