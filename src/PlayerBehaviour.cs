@@ -182,8 +182,8 @@ public class PlayerBehaviour : MonoBehaviour {
 		{
 			// localScale.x is ±1, so the bat spawns batOffset ahead in the facing direction.
 			// Copying the scale makes it face the same way.
-			GameObject THrownbat = Instantiate(bat,new Vector3(transform.position.x + batOffset*transform.localScale.x,transform.position.y,transform.position.z),Quaternion.identity) as GameObject;
-			THrownbat.transform.localScale = transform.localScale;
+			GameObject thrownBat = Instantiate(bat,new Vector3(transform.position.x + batOffset*transform.localScale.x,transform.position.y,transform.position.z),Quaternion.identity);
+			thrownBat.transform.localScale = transform.localScale;
 		}
 		ui.playerAtkAudio.Play();
 	}
@@ -651,7 +651,7 @@ public class PlayerBehaviour : MonoBehaviour {
 
 	IEnumerator Drown()
 	{
-		GameObject splash = Instantiate(splashFX, transform.position, Quaternion.identity) as GameObject;
+		GameObject splash = Instantiate(splashFX, transform.position, Quaternion.identity);
 		Destroy(splash, 2);
 		// The hero respawns 2 s after hitting the water, the same time the splash lasts.
 		yield return new WaitForSeconds(2);
