@@ -599,8 +599,7 @@ public class PlayerBehaviour : MonoBehaviour {
 			}
 		}
 		// For example, 40/100 sets the bar's x scale to 0.4.
-		float perentOfHealth = (current_Health/max_Health);
-		SetHealthBar(perentOfHealth);
+		SetHealthBar(current_Health/max_Health);
 	}
 
 	public void ResetHealth()
