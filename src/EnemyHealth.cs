@@ -60,7 +60,7 @@ public class EnemyHealth : MonoBehaviour {
 		Instantiate (bloodParticle, transform.position, Quaternion.identity);
 		current_EHealth -= hitByPlayer;
 		// Example: 30 of 100 health left scales the bar to 0.3; overkill is clamped to 0.
-		float currentHealthPct = (float)current_EHealth / (float)max_EHealth;
+		float currentHealthPct = current_EHealth / max_EHealth;
 		if (currentHealthPct < 0)
 			currentHealthPct = 0;
 		SetHealthBar (currentHealthPct);
@@ -113,8 +113,8 @@ public class EnemyHealth : MonoBehaviour {
 	}
 
 
-	private void SetHealthBar(float EnemyHealth) {
-		EhealthBar.transform.localScale = new Vector3(EnemyHealth, EhealthBar.transform.localScale.y, EhealthBar.transform.localScale.z);
+	private void SetHealthBar(float healthPct) {
+		EhealthBar.transform.localScale = new Vector3(healthPct, EhealthBar.transform.localScale.y, EhealthBar.transform.localScale.z);
 	}
 
 
