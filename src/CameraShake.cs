@@ -19,7 +19,7 @@ public class CameraShake : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (shakeShake && Time.timeScale != 0)
+        if (shaking && Time.timeScale != 0)
         {
             // A random offset within shakeDistance is picked each frame; it pauses when time is
             // stopped.
@@ -34,7 +34,7 @@ public class CameraShake : MonoBehaviour
             // Elsewhere the centre is taken at each shake, since the camera may have moved.
             this.oriPos = transform.position;
         }
-        shakeShake = true;
+        shaking = true;
         StartCoroutine(ShakeTimer());
 
     }
@@ -43,7 +43,7 @@ public class CameraShake : MonoBehaviour
     {
         // Overlapping shakes each start a timer, so the first to expire ends shaking early.
         yield return new WaitForSeconds(shakeDuration);
-        shakeShake = false;
+        shaking = false;
         if (SceneManager.GetActiveScene().name == "BossLevel") {
             transform.position = new Vector3 (this.oriPos.x, this.oriPos.y, transform.position.z);
         }
@@ -55,6 +55,6 @@ public class CameraShake : MonoBehaviour
     public float shakeDistance = 0.1f;
     [Tooltip("How often the shaking occurs")]
     public float shakeFrequency = 0.1f;
-    private bool shakeShake;
+    private bool shaking;
     private Vector2 oriPos;
 }
