@@ -499,7 +499,6 @@ public class PlayerBehaviour : MonoBehaviour {
 		}
 		// Turns the trigger axis into a press. onTriggerDown is true only on the first frame it
 		// reads 1.
-		onTriggerDown = false;
 		if(Input.GetAxis("Dodge")==1)
 		{
 			if(!triggerPressed)
@@ -511,6 +510,10 @@ public class PlayerBehaviour : MonoBehaviour {
 			{
 				onTriggerDown = false;
 			}
+		}
+		else
+		{
+			onTriggerDown = false;
 		}
 		if (dodge) {
 			dodgeTimeLeft -= Time.deltaTime;
